@@ -241,7 +241,7 @@ namespace UnityEngine
             catch (Exception e) { LogException(e); return null; }
         }
 
-        internal static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             Debug.Log("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
