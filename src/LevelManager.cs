@@ -26,7 +26,7 @@ public class LevelManager : MonoBehaviour
         Levels.SetLevels();
         try
         {
-          
+            Levels.Load();
         }
         catch
         {
