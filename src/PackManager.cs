@@ -699,9 +699,8 @@ public class PackManager : MonoBehaviour
             if (containsItem)
             {
                 pack_objects[i].transform.GetChild(6).gameObject.SetActive(false);
-                // A card already owned is not added again. Its duplicate counter is raised on the
-                // drawn copy and on every stored copy with the same Id.
-                sortedPack[i].Dups++;
+                // A card already owned is not added again. Its duplicate counter is raised on every
+                // stored copy with the same Id, which may be the drawn copy itself.
                 SaveLoadCards.instance.cardToSave.Where(x => x.Id == sortedPack[i].Id).ToList().ForEach(c => c.Dups++);
             }
             else
