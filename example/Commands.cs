@@ -27,23 +27,24 @@ public static class Commands
         Engine.Step();
     }
 
-    /// <summary>The first object on screen with that name, or that path of names joined by '/'.</summary>
+    /// <summary>The first active object with that name, or that path of names joined by '/': one on screen first.</summary>
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
-        foreach (GameObject root in Engine.Roots)
-            if (Search(root.transform, names) is GameObject found) return found;
+        foreach (bool onScreen in new[] { true, false })
+            foreach (GameObject root in Engine.Roots)
+                if (Search(root.transform, names, onScreen) is GameObject found) return found;
         return null;
     }
 
-    static GameObject Search(Transform t, string[] names)
+    static GameObject Search(Transform t, string[] names, bool onScreen)
     {
-        if (!OnScreen(t)) return null;
+        if (!t.gameObject.activeSelf || onScreen && !OnScreen(t)) return null;
         Transform up = t;
         for (int i = names.Length - 1; i >= 0 && up != null && up.name == names[i]; i--, up = up.parent)
             if (i == 0) return t.gameObject;
         for (int i = 0; i < t.childCount; i++)
-            if (Search(t.GetChild(i), names) is GameObject found) return found;
+            if (Search(t.GetChild(i), names, onScreen) is GameObject found) return found;
         return null;
     }
 
@@ -58,7 +59,7 @@ public static class Commands
     {
         GameObject go = Find(path);
         BoxCollider collider = go == null ? null : go.GetComponent<BoxCollider>();
-        if (go == null) Console.WriteLine("nothing called " + path + " on screen");
+        if (go == null) Console.WriteLine("no active object called " + path);
         else if (collider != null && !collider.enabled) Console.WriteLine(path + " does not respond");
         else
         {
@@ -70,7 +71,7 @@ public static class Commands
     static void Change<T>(string path, string value, Func<GameObject, T> get) where T : MonoBehaviour
     {
         T field = Find(path) is GameObject go ? get(go) : null;
-        if (field == null) { Console.WriteLine("no " + typeof(T).Name + " called " + path + " on screen"); return; }
+        if (field == null) { Console.WriteLine("no active " + typeof(T).Name + " called " + path); return; }
         if (field is UIInput input) { input.value = value; UIInput.current = input; Execute(input.onChange); }
         if (field is UIPopupList list) { list.value = value; UIPopupList.current = list; Execute(list.onChange); }
     }
@@ -87,14 +88,15 @@ public static class Commands
     static void Show(string path)
     {
         GameObject start = path.Length > 0 ? Find(path) : null;
-        if (path.Length > 0 && start == null) Console.WriteLine("nothing called " + path + " on screen");
+        if (path.Length > 0 && start == null) Console.WriteLine("no active object called " + path);
         foreach (GameObject root in start != null ? new[] { start } : Engine.Roots.ToArray())
             Console.Write(Describe(root.transform, ""));
     }
 
     static string Describe(Transform t, string indent)
     {
-        if (!OnScreen(t)) return "";
+        if (!t.gameObject.activeSelf) return "";
+        if (!OnScreen(t)) return indent + t.name + " (off screen)\n";
         string children = "";
         for (int i = 0; i < t.childCount; i++) children += Describe(t.GetChild(i), indent + "  ");
         string what = "";

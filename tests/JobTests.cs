@@ -54,7 +54,7 @@ public class JobTests : GameTest
         StartGame();
         Register();
         Do("tap Pack_sprite", "wait 6");
-        Assert.Null(Find("Pack_sprite"));
+        Assert.Equal(0f, Find("Pack_sprite").GetComponent<UITexture>().alpha);
         Do("tap best_card", "wait 3");
         var shown = Find("pack_grid").transform;
         Assert.Equal(9, Enumerable.Range(0, shown.childCount).Count(i => Find("pack_grid").transform.GetChild(i).GetComponent<UISprite>().alpha == 1f));
@@ -94,7 +94,7 @@ public class JobTests : GameTest
         StartGame();
         Register();
         Do("tap Earn Coins", "type code UJVVPWHN", "tap Use Code", "tap Store", "tap Pelbenor", "wait 1");
-        Assert.Null(Find("all_packs/Regular"));
+        Assert.Equal(90f, Find("all_packs/Regular").transform.localRotation.eulerAngles.y, 1);
         Do("tap PELBENOR ICON PACK/Buy");
         Assert.Contains("Not enough coins", output.ToString());
         Do("tap back_button", "wait 1", "tap Regular", "wait 1", "tap regular/RARE PLAYERS PACK/Buy", "press Cancel");

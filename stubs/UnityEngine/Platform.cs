@@ -134,8 +134,8 @@ namespace UnityEngine
 
         public struct MinMaxGradient
         {
-            public Color colorMin, colorMax;
-            public MinMaxGradient(Color min, Color max) { colorMin = min; colorMax = max; }
+            readonly Color min, max;
+            public MinMaxGradient(Color min, Color max) { this.min = min; this.max = max; }
         }
     }
 
