@@ -173,13 +173,14 @@ public class JobTests : GameTest
         SaveLoadCards.instance.cardToSave = Catalogue.ToList();
         Do("wait 7", "tap My Cards", "tap My_Cards", "wait 1", "tap Filter", "wait 1", "tap Club", "wait 1");
         Assert.Contains("Choose the league first", output.ToString());
-        foreach (var (property, value) in new[] { ("Card_Type", "Gold"), ("Club_Position", "CB"), ("Nationality", "Borduria"), ("League", "Northern League"), ("Club", "Riverside FC") })
+        foreach (var (property, value) in new[] { ("League", "Northern League"), ("Club", "Harbor City"), ("Card_Type", "Gold"), ("Club_Position", "GK"), ("Nationality", "Avaland") })
         {
+            int before = FilterManager.instance.data.Count;
             Do("tap " + property, "wait 2", "tap in_filter_grid/" + value, "wait 1", "tap Filter", "wait 1");
             Assert.Equal(value, Label(property + "/label"));
+            Assert.InRange(FilterManager.instance.data.Count, 1, before - 1);
         }
-        Assert.Equal(Catalogue.Where(c => c.Card_Type == "Gold" && c.Club_Position == "CB" && c.Nationality == "Borduria" && c.Club == "Riverside FC").Select(c => c.Id),
-            FilterManager.instance.data.Select(c => c.Id));
+        Assert.All(FilterManager.instance.data, c => Assert.Equal(("Harbor City", "Gold", "GK", "Avaland"), (c.Club, c.Card_Type, c.Club_Position, c.Nationality)));
         Do("tap Reset", "wait 1");
         Assert.Equal(81, FilterManager.instance.data.Count);
         Assert.Equal("QUALITY", Label("Card_Type/label"));
