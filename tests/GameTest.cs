@@ -46,6 +46,7 @@ public abstract class GameTest : IDisposable
     protected PlayerM Player { get { return PlayerManager.instance.p; } }
     protected RoundData[] Catalogue { get { return PlayerGenerator.instance.allRoundData; } }
     protected List<RoundData> Collection { get { return SaveLoadCards.instance.cardToSave; } }
+    protected string[] ShownIn(string grid) { return Find(grid).transform.Children().Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray(); }
     protected bool Saved(string file) { return File.Exists(Path.Combine(folder, file)); }
 
     protected void Register(string name = "Tigers")
@@ -62,6 +63,11 @@ public abstract class GameTest : IDisposable
         Console.SetOut(console);
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
+}
+
+static class TransformExtensions
+{
+    public static Transform[] Children(this Transform t) { return Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray(); }
 }
 
 /// <summary>An HTTP proxy on the loopback address: it answers every GET with a 2 x 3 PNG header, or 404

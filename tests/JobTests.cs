@@ -56,8 +56,7 @@ public class JobTests : GameTest
         Do("tap Pack_sprite", "wait 6");
         Assert.Equal(0f, Find("Pack_sprite").GetComponent<UITexture>().alpha);
         Do("tap best_card", "wait 3");
-        var shown = Find("pack_grid").transform;
-        Assert.Equal(9, Enumerable.Range(0, shown.childCount).Count(i => Find("pack_grid").transform.GetChild(i).GetComponent<UISprite>().alpha == 1f));
+        Assert.Equal(9, Find("pack_grid").transform.Children().Count(slot => slot.GetComponent<UISprite>().alpha == 1f));
         Assert.Equal(9, Collection.Count);
         Assert.True(Saved("data_cards_saved_pack_opener.txt"));
         Do("tap Save");
@@ -155,12 +154,12 @@ public class JobTests : GameTest
         Assert.Equal("1 / 3", Label("page_count"));
         Do("tap page_forward", "wait 2", "tap page_forward", "wait 2");
         Assert.Equal("3 / 3", Label("page_count"));
-        Assert.Equal(3, Find("player_grid").GetComponent<Transform>().children().Count(c => c.gameObject.activeSelf));
+        Assert.Equal(3, ShownIn("player_grid").Length);
         Do("tap page_forward", "wait 1");
         Assert.Equal("3 / 3", Label("page_count"));
         RoundData sought = Collection[7];
         Do("type search " + sought.Name, "wait 1");
-        Assert.Equal(new[] { sought.Id }, Find("player_grid").GetComponent<Transform>().children().Where(c => c.gameObject.activeSelf).Select(c => c.name));
+        Assert.Equal(new[] { sought.Id }, ShownIn("player_grid"));
         Do("tap delete_search_sprite", "wait 2");
         Assert.Equal(27, FilterManager.instance.data.Count);
     }
@@ -219,7 +218,7 @@ public class JobTests : GameTest
         SaveLoadCards.instance.cardToSave = Catalogue.Take(5).ToList();
         Collection[3].Dups = 1;
         Do("tap My Cards", "tap Trade", "wait 1");
-        Assert.Equal(new[] { Collection[3].Id }, Find("player_grid").GetComponent<Transform>().children().Where(c => c.gameObject.activeSelf).Select(c => c.name));
+        Assert.Equal(new[] { Collection[3].Id }, ShownIn("player_grid"));
         Assert.Null(Find("header/Filter"));
         Assert.Null(Find("header/search"));
         Assert.True(FilterManager.instance.In_Trading_Section);
@@ -294,7 +293,7 @@ public class JobTests : GameTest
         Do("tap Pack_sprite", "wait 6");
         Assert.Equal(3, Find("best_card/picture").GetComponent<UITexture>().mainTexture.height);
         Do("tap best_card", "wait 3");
-        Assert.All(Find("pack_grid").transform.children(), slot => Assert.Equal(3, slot.GetChild(3).GetComponent<UITexture>().mainTexture.height));
+        Assert.All(Find("pack_grid").transform.Children(), slot => Assert.Equal(3, slot.GetChild(3).GetComponent<UITexture>().mainTexture.height));
         Assert.All(Collection, c => Assert.Contains(Proxy.Requests, r => r.EndsWith((c.Id.Contains("p") ? "/players_alt/" : "/players/") + c.Id + ".png")));
         Proxy.Fail = true;
         Do("tap Save", "tap Pack_sprite", "wait 6");
@@ -356,9 +355,4 @@ public class JobTests : GameTest
         Do("wait 0.2");
         Assert.Contains("[preloader] hidden", output.ToString());
     }
-}
-
-static class TransformExtensions
-{
-    public static Transform[] children(this Transform t) { return Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray(); }
 }

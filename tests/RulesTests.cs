@@ -119,7 +119,7 @@ public class RulesTests : GameTest
         Assert.Equal(81, Collection.Count);
         Assert.Equal(9, Collection.Count(c => c.Dups == 1));
         Assert.Equal(72, Collection.Count(c => c.Dups == 0));
-        Assert.All(Find("pack_grid").transform.children(), slot => Assert.False(slot.GetChild(6).gameObject.activeSelf));
+        Assert.All(Find("pack_grid").transform.Children(), slot => Assert.False(slot.GetChild(6).gameObject.activeSelf));
     }
 
     [Fact]
