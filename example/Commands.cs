@@ -16,8 +16,8 @@ public static class Commands
         switch (words[0])
         {
             case "tap": Tap(rest); break;
-            case "type": Change(target[0], text, go => go.GetComponent<UIInput>()); break;
-            case "pick": Change(target[0], text, go => go.GetComponent<UIPopupList>()); break;
+            case "type": Change<UIInput>(target[0], text); break;
+            case "pick": Change<UIPopupList>(target[0], text); break;
             case "press": if (!MNPopup.Press(rest)) Console.WriteLine("no popup with " + rest + " on screen"); break;
             case "wait": Engine.Advance(float.Parse(rest, CultureInfo.InvariantCulture)); break;
             case "show": Show(rest); break;
@@ -68,9 +68,9 @@ public static class Commands
         }
     }
 
-    static void Change<T>(string path, string value, Func<GameObject, T> get) where T : MonoBehaviour
+    static void Change<T>(string path, string value) where T : MonoBehaviour
     {
-        T field = Find(path) is GameObject go ? get(go) : null;
+        T field = Find(path) is GameObject go ? go.GetComponent<T>() : null;
         if (field == null) { Console.WriteLine("no active " + typeof(T).Name + " called " + path); return; }
         if (field is UIInput input) { input.value = value; UIInput.current = input; Execute(input.onChange); }
         if (field is UIPopupList list) { list.value = value; UIPopupList.current = list; Execute(list.onChange); }
