@@ -12,10 +12,11 @@ public class Levels
     public static List<Level> LevelList = new List<Level>();
 
     /// <summary>
-    /// Appends to LevelList without clearing it, so calling this twice duplicates every level.
+    /// Fills LevelList with the level table, replacing whatever it held.
     /// </summary>
     public static void SetLevels()
     {
+        LevelList.Clear();
         // LevelInteger values are not contiguous (2–5, 7, 9, 10, 12, 15, 17, 20–30), so look
         // levels up by LevelInteger, not by list index.
         var Level2 = new Level();

@@ -269,6 +269,8 @@ public class JobTests : GameTest
         Assert.Single(Engine.Roots, r => r.name == "PlayerGenerator");
         Assert.NotSame(oldUi, UIManager.instance);
         Assert.NotNull(Find("open_packs/Pack_sprite"));
+        Do("tap Levels", "wait 0.5");
+        Assert.Equal(21, Find("level_grid").transform.childCount);
         Localization.language = "Klingon";
         Do("tap Menu", "pick Language English");
         Assert.Equal(new[] { "English" }, Find("Language").GetComponent<UIPopupList>().items);
