@@ -75,7 +75,7 @@ public static class MainScene
         tweens.my_cards_button = Button("My Cards", top, (ui, "My_Cards"), (filter, "My_Cards_start"));
         tweens.my_club_button = Button("My Club", top, (ui, "My_Club"), (club, "MyClub"));
         tweens.earn_coins_button = Button("Earn Coins", top, (ui, "Earn_Coins"));
-        tweens.store_button = Button("Store", top, (ui, "Store"));
+        tweens.store_button = Button("Store", top, (ui, "Store"), (store, "OpenAllPacks"));
         tweens.multiplayer_button = Button("Multiplayer", top);
         GameObject menu = Button("Menu", top, (club, "Get_Slider_Information"), (tweens, "StartTween"));
         packManager.menu_button = menu;

@@ -92,7 +92,7 @@ public class JobTests : GameTest
     {
         StartGame();
         Register();
-        Do("tap Earn Coins", "type code UJVVPWHN", "tap Use Code", "tap Store", "tap Pelbenor", "wait 1");
+        Do("tap Earn Coins", "type code UJVVPWHN", "tap Use Code", "tap Store", "wait 1", "tap Pelbenor", "wait 1");
         Assert.Equal(90f, Find("all_packs/Regular").transform.localRotation.eulerAngles.y, 1);
         Do("tap PELBENOR ICON PACK/Buy");
         Assert.Contains("Not enough coins", output.ToString());
@@ -106,6 +106,11 @@ public class JobTests : GameTest
         OpenPack();
         Assert.Equal(9, Collection.Count(c => c.Card_Type == "Gold" && c.Rating >= 79));
         Assert.Contains(Collection, c => c.Rating >= 86);
+        Do("tap Store", "wait 1");
+        Assert.All(Find("all_packs").transform.Children(), b => Assert.Equal(0f, b.localRotation.eulerAngles.y, 1));
+        Assert.Null(Find("store/back_button"));
+        Do("tap Special", "wait 1");
+        Assert.All(Find("special").transform.Children(), c => Assert.Equal(0f, c.localRotation.eulerAngles.y, 1));
     }
 
     [Fact]
