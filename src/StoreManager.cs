@@ -153,8 +153,10 @@ public class StoreManager : MonoBehaviour {
         // in Start.
         if (PlayerManager.instance.p.OwnedPacks[0] > 0 || PlayerManager.instance.p.OwnedPacks[1] > 0 || PlayerManager.instance.p.OwnedPacks[2] > 0)
         {
+            TweenScale.Begin(levelupToEarn.gameObject, 0.2f, Vector3.zero);
             for (int i = 0; i < pack_grid_my_packs.transform.childCount; i++)
             {
+                pack_grid_my_packs.transform.GetChild(i).gameObject.SetActive(true);
                 // Cards are found by their title label text, so these strings must stay identical
                 // to the titles passed to CreatePack.
                 if (pack_grid_my_packs.transform.GetChild(i).transform.GetChild(1).transform.GetChild(0).GetComponent<UILabel>().text.Equals("RARE PLAYERS PACK"))

@@ -114,19 +114,34 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_my_packs_opens_an_owned_pack_until_none_is_left()
+    public void Job07_my_packs_opens_an_owned_pack_and_shows_one_earned_later()
     {
         StartGame();
         Register();
-        Do("tap Store", "tap My Packs", "wait 1");
+        Do("tap Store", "wait 1", "tap My Packs", "wait 1");
         Assert.Equal("1", Label("my_packs/ICON PACK/owned/count"));
         Do("tap my_packs/ICON PACK/Open");
         Assert.Equal(0, Player.OwnedPacks[1]);
         Assert.Equal("Icon_Pack", Find("open_packs/Pack_sprite").GetComponent<UITexture>().mainTexture.name);
         OpenPack();
         Assert.Single(Collection, c => c.Card_Type == "Icon");
-        Do("tap Store", "tap my_packs/ICON PACK/Open");
+        Player.OwnedPacks[0] = Player.OwnedPacks[2] = 0;
+        Do("tap Store", "wait 1", "tap My Packs", "wait 1.5");
+        Assert.Empty(ShownIn("my_packs"));
+        Assert.Equal(Vector3.one, Find("levelup_to_earn").transform.localScale);
+        Player.Level = 4;
+        Player.XP = Player.RequieredXP;
+        Do("tap Open Packs");
+        OpenPack();
+        Assert.Equal(5f, Player.Level);
+        Do("tap Store", "wait 1", "tap My Packs", "wait 1");
+        Assert.Equal("1", Label("my_packs/RARE PLAYERS PACK/owned/count"));
+        Assert.Equal(Vector3.zero, Find("levelup_to_earn").transform.localScale);
+        Do("tap my_packs/ICON PACK/Open");
         Assert.Contains("No packs left!", output.ToString());
+        Do("tap my_packs/RARE PLAYERS PACK/Open");
+        Assert.Equal(0, Player.OwnedPacks[0]);
+        Assert.Equal("Gold_Pack_HigerTire", Find("open_packs/Pack_sprite").GetComponent<UITexture>().mainTexture.name);
     }
 
     [Fact]
