@@ -31,7 +31,6 @@ public abstract class GameTest : IDisposable
     protected void StartGame()
     {
         Engine.Reset();
-        Levels.LevelList = new List<Level>();
         MNPopup.shown = null;
         MainScene.Start();
     }
