@@ -64,7 +64,8 @@ public class FilterManager : MonoBehaviour
 	public UILabel percentageLabel;
 	public UILabel duplicatesLabel;
 	/// <summary>
-	/// A snapshot of the list taken when a section loads. OnDelete goes back to it when the search
+	/// A snapshot of the list before any name search, taken when a section loads, a filter is
+	/// chosen or Reset runs. A search narrows it, and OnDelete goes back to it when the search
 	/// text is cleared.
 	/// </summary>
 	private List<RoundData> search_data_incards = new List<RoundData>();
@@ -107,6 +108,7 @@ public class FilterManager : MonoBehaviour
 		// Reordering that hierarchy changes which controls each section shows.
 		cards.transform.GetChild (0).transform.GetChild (0).gameObject.SetActive (true);
 		cards.transform.GetChild (0).transform.GetChild (1).gameObject.SetActive (true);
+		cards.transform.GetChild (0).transform.GetChild (2).gameObject.SetActive (true);
 		cards.transform.GetChild (0).transform.GetChild (3).gameObject.SetActive (true);
 		cards.transform.GetChild (0).transform.GetChild (4).gameObject.SetActive (false);
 		cards.transform.GetChild (0).transform.GetChild (5).gameObject.SetActive (false);
@@ -149,8 +151,6 @@ public class FilterManager : MonoBehaviour
 
 		data = SaveLoadCards.instance.cardToSave;
 
-		search_data_incards = data;
-
 		page_index = 0;
 		page_count = 1;
 
@@ -162,6 +162,7 @@ public class FilterManager : MonoBehaviour
 		data = data.Where (x => x.Dups >= 1).ToList ();
 
 		data = data.OrderByDescending (x => x.Rating).ToList ();
+		search_data_incards = data;
 
 		StartCoroutine (Set_Page (0, data));
 
@@ -184,6 +185,7 @@ public class FilterManager : MonoBehaviour
 
 		cards.transform.GetChild (0).transform.GetChild (0).gameObject.SetActive (false);
 		cards.transform.GetChild (0).transform.GetChild (1).gameObject.SetActive (false);
+		cards.transform.GetChild (0).transform.GetChild (2).gameObject.SetActive (true);
 		cards.transform.GetChild (0).transform.GetChild (3).gameObject.SetActive (true);
 		cards.transform.GetChild (0).transform.GetChild (4).gameObject.SetActive (true);
 		cards.transform.GetChild (0).transform.GetChild (5).gameObject.SetActive (true);
@@ -199,8 +201,6 @@ public class FilterManager : MonoBehaviour
 
 		data = SaveLoadCards.instance.cardToSave;
 
-		search_data_incards = data;
-
 		page_index = 0;
 		page_count = 1;
 
@@ -211,6 +211,7 @@ public class FilterManager : MonoBehaviour
 		data = data.Where (x => x.Dups >= 1).ToList ();
 
 		data = data.OrderByDescending (x => x.Rating).ToList ();
+		search_data_incards = data;
 
 		StartCoroutine (Set_Page (0, data));
 
@@ -232,9 +233,9 @@ public class FilterManager : MonoBehaviour
 		page_index = 0;
 		page_count = 1;
 
-		// Searches within the current list, so any active filters still apply. Contains is
-		// case-sensitive.
-		data = data.Where(r => r.Name.Contains(UIInput.current.value)).ToList();
+		// Searches the list as it stood before the search, so any active filters still apply and
+		// a shortened text finds more again. Contains is case-sensitive.
+		data = search_data_incards.Where(r => r.Name.Contains(UIInput.current.value)).ToList();
 		// A zero cell size collapses the grid while the page reloads. Set_Page restores 129 by 145
 		// as each card appears.
 		SaveLoadCards.instance.playerGrid.cellWidth = 0f;
@@ -285,14 +286,13 @@ public class FilterManager : MonoBehaviour
 				SaveLoadCards.instance.dataObjects[i].transform.GetChild (2).GetComponent<UILabel> ().color = Helper.instance.RatingPositionColor (page_data [i].Card_Type);
 
 				// The normal collection view turns off the click handler and the duplicate badge.
-				// The trading view gets neither branch, so its slots keep whatever the last view
-				// set.
+				// The duplicates and trading views bind both to this page's cards.
 				if (!In_Duplicates_Section && !In_Trading_Section)
 				{
 					SaveLoadCards.instance.dataObjects [i].transform.GetChild (6).gameObject.SetActive (false);
 					SaveLoadCards.instance.dataObjects[i].GetComponent<UIEventTrigger>().enabled = false;
 				}
-				else if(In_Duplicates_Section && !In_Trading_Section)
+				else if(In_Duplicates_Section || In_Trading_Section)
 				{
 					SaveLoadCards.instance.dataObjects[i].GetComponent<UIEventTrigger> ().enabled = true;
 					SaveLoadCards.instance.dataObjects [i].transform.GetChild (6).transform.GetChild (0).transform.GetChild (0).GetComponent<UILabel> ().text = String.Empty + page_data [i].Dups;
@@ -471,9 +471,9 @@ public class FilterManager : MonoBehaviour
 		// Gives the base buttons time to finish shrinking before the tiles appear.
 		yield return new WaitForSeconds (0.2f);
 
-		// Each group fills one pooled tile, so there must be no more groups than tiles in
-		// in_filter_base_list. Groups are never empty, so element [0] always exists.
-		for(int i = 0; i < seperatedData.Count; i++)
+		// Each group fills one pooled tile, so only as many groups show as in_filter_base_list holds
+		// tiles so far. Groups are never empty, so element [0] always exists.
+		for(int i = 0; i < seperatedData.Count && i < in_filter_base_list.Count; i++)
 		{
 			if (property.Equals ("Card_Type")) 
 			{
@@ -609,6 +609,7 @@ public class FilterManager : MonoBehaviour
 		{
 			data = data.Where (x => x.Club == whattofilter).ToList ();
 		}
+		search_data_incards = data;
 
 		// Turning off the collider stops the same category from being chosen twice before Reset.
 		// The label shows the chosen value in its place.
@@ -655,6 +656,7 @@ public class FilterManager : MonoBehaviour
 			data = data.GroupBy (x => x.Id).Select (z => z.First()).ToList();
 			data = data.OrderByDescending (x => x.Rating).ToList ();
 		}
+		search_data_incards = data;
 
 		total_page_count = (data.Count + 12 - 1) / 12;
 		SaveLoadCards.instance.playerGrid.cellWidth = 0f;
