@@ -112,7 +112,7 @@ public class MyClubManager : MonoBehaviour
     var t2 = TweenAlpha.Begin(xp_label.gameObject, 0.3f, 1f, 0f);
     t2.delay = 1.0f;
 
-    StartCoroutine(SetScoreAnimation(PlayerManager.instance.p.Completed_Trades, string.Empty, empty, lvl_fill, 2f, 1f, 0f));
+    StartCoroutine(SetScoreAnimation(PlayerManager.instance.p.Completed_Trades, string.Empty, empty, empty_sprite, 2f, 1f, 0f));
     StartCoroutine(SetScoreAnimation(PlayerManager.instance.p.Completed_Trades, string.Empty, Streak_Label, empty_sprite, 2f, 1f, 0f));
     StartCoroutine(SetScoreAnimation(PlayerManager.instance.p.Entered_Trades, string.Empty, Wins_Label, empty_sprite, 2f, 1f, 0f));
 
