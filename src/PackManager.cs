@@ -299,8 +299,8 @@ public class PackManager : MonoBehaviour
             else
             {
                 
-                RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating && c.Rating <= max_rating && c.Card_Type == "Gold" ||
-            c.Card_Type == "Gold Unrare" || c.Card_Type == "Silver").ToArray();
+                RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating && c.Rating <= max_rating && (c.Card_Type == "Gold" ||
+            c.Card_Type == "Gold Unrare" || c.Card_Type == "Silver")).ToArray();
                 IEnumerable<RoundData> chosenItems = PickSomeInRandomOrder(items.ToList(), 9);
                 chosenItems = chosenItems.ToList();
                 p.Data = chosenItems.ToList();
@@ -676,9 +676,11 @@ public class PackManager : MonoBehaviour
     IEnumerator ShowPack(Pack p, GameObject best_player)
     {
 
-        // The pack art and the best-card view are hidden so only the grid shows.
+        // The pack art and the best-card view are hidden so only the grid shows. The best-card view
+        // is made anew for each pack, so this one is destroyed.
         Pack_sprite.SetActive(false);
         best_player.SetActive(false);
+        Destroy(best_player);
         float pack_rate_total = 0f;
 
 
