@@ -252,10 +252,9 @@ public class Levels
 
         string path = Application.persistentDataPath + "/data_levels.txt";
 
-        TextReader reader = new StreamReader(path);
-        List<T> cards = (List<T>)serializer1.Deserialize(reader);
-        reader.Close();
-
-        return cards;
+        using (TextReader reader = new StreamReader(path))
+        {
+            return (List<T>)serializer1.Deserialize(reader);
+        }
     }
 }

@@ -20,15 +20,22 @@ public class SaveLoadCards : MonoBehaviour
     {
         instance = this;
 
-        // On first run the file is missing and the read throws; the exception is ignored and the
-        // collection stays empty.
+        // On first run the file is missing and the read throws; that exception is ignored and the
+        // collection stays empty. A file that can't be read is copied aside before the error goes
+        // on, so the next Save doesn't overwrite the only copy of the collection.
         try
         {
             cardToSave = GenericDeSerialize<RoundData>();
         }
-        catch
+        catch (FileNotFoundException)
         {
             
+        }
+        catch
+        {
+            string path = Application.persistentDataPath + "/data_cards_saved_pack_opener.txt";
+            File.Copy(path, path + ".damaged", true);
+            throw;
         }
     }
 
@@ -61,11 +68,10 @@ public class SaveLoadCards : MonoBehaviour
 
         string path = Application.persistentDataPath + "/data_cards_saved_pack_opener.txt";
 
-        TextReader reader = new StreamReader(path);
-        List<T> cards = (List<T>)serializer1.Deserialize(reader);
-        reader.Close();
-
-        return cards;
+        using (TextReader reader = new StreamReader(path))
+        {
+            return (List<T>)serializer1.Deserialize(reader);
+        }
     }
     #endregion
 }
