@@ -31,10 +31,12 @@ public class ClubDownloader : MonoBehaviour
             yield return wwwLoader;
             
 
-            Texture2D texture = wwwLoader.texture;
+            Texture2D texture = new Texture2D(4, 4, TextureFormat.DXT1, false);
             // Writes into a fixed desktop folder, which must already exist or WriteAllBytes
-            // throws.
-            File.WriteAllBytes("/Users/devuser/Desktop/CLUBS/" + PlayerGenerator.instance.allRoundData[i].Club_Id + ".png", texture.EncodeToPNG());
+            // throws. A failed download or a body that is no image writes nothing.
+            if (string.IsNullOrEmpty(wwwLoader.error) && texture.LoadImage(wwwLoader.bytes))
+                File.WriteAllBytes("/Users/devuser/Desktop/CLUBS/" + PlayerGenerator.instance.allRoundData[i].Club_Id + ".png", texture.EncodeToPNG());
+            wwwLoader.Dispose();
         }
         yield break;
     }

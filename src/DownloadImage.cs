@@ -38,6 +38,7 @@ public class DownloadImage : MonoBehaviour {
             // texture.
             if (!string.IsNullOrEmpty(www.error)) {
                 thumbnail.mainTexture = Resources.Load("player_empty") as Texture2D;
+                www.Dispose();
             } else
             {
                 thumbnail.mainTexture = new Texture2D(4, 4, TextureFormat.DXT1, false);

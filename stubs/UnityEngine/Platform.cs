@@ -98,6 +98,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Takes PNG or JPG bytes and gives true; anything else leaves the texture as it was.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            bool image = data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' || data.Length >= 3 && data[0] == 0xFF && data[1] == 0xD8;
+            if (image) Load(data);
+            return image;
+        }
+
         public byte[] EncodeToPNG() { return png; }
     }
 
