@@ -34,6 +34,12 @@ public class JobTests : GameTest
         Assert.True(Levels.LevelList.First(l => l.LevelInteger == 2).LevelCompleted);
         Do("tap Earn Coins", "type code UJVVPWHN", "tap Use Code");
         Assert.Equal(105000, Player.Gold);
+        string cards = Path.Combine(Application.persistentDataPath, "data_cards_saved_pack_opener.txt");
+        File.WriteAllText(cards, "<ArrayOfRoundData");
+        StartGame();
+        Assert.Contains("InvalidOperationException", output.ToString());
+        Do("tap Open Packs", "tap Pack_sprite", "wait 6", "tap best_card", "wait 3");
+        Assert.Equal("<ArrayOfRoundData", File.ReadAllText(cards + ".damaged"));
     }
 
     [Fact]
@@ -178,7 +184,7 @@ public class JobTests : GameTest
         Do("tap page_forward", "wait 1");
         Assert.Equal("3 / 3", Label("page_count"));
         RoundData sought = Collection[7];
-        Do("type search " + sought.Name, "wait 1");
+        Do("type search " + sought.Name + "x", "wait 1", "type search " + sought.Name, "wait 1");
         Assert.Equal(new[] { sought.Id }, ShownIn("player_grid"));
         Do("tap delete_search_sprite", "wait 2");
         Assert.Equal(27, FilterManager.instance.data.Count);
@@ -200,9 +206,15 @@ public class JobTests : GameTest
             Assert.InRange(FilterManager.instance.data.Count, 1, before - 1);
         }
         Assert.All(FilterManager.instance.data, c => Assert.Equal(("Harbor City", "Gold", "GK", "Avaland"), (c.Club, c.Card_Type, c.Club_Position, c.Nationality)));
+        Do("type search a", "wait 1");
+        Assert.All(FilterManager.instance.data, c => Assert.Equal("Harbor City", c.Club));
         Do("tap Reset", "wait 1");
         Assert.Equal(81, FilterManager.instance.data.Count);
         Assert.Equal("QUALITY", Label("Card_Type/label"));
+        SaveLoadCards.instance.cardToSave = Enumerable.Range(0, 140).Select(i => new RoundData { Id = "x" + i, Name = "N " + i, Nationality = "Land " + i,
+            Card_Type = "Gold", Club = "Harbor City", League = "Northern League", Club_Position = "GK", Club_Id = "101" }).ToList();
+        Do("tap Reset", "wait 1", "tap Filter", "wait 1", "tap Nationality", "wait 8");
+        Assert.DoesNotContain("ArgumentOutOfRangeException", output.ToString());
     }
 
     [Fact]
@@ -216,6 +228,8 @@ public class JobTests : GameTest
         silver.Dups = 1;
         Do("tap My Cards", "tap My_Duplicates", "wait 1");
         Assert.Equal("2,331", Label("total_money"));
+        Do("type search " + silver.Name, "wait 1", "tap delete_search_sprite", "wait 1");
+        Assert.Equal(new[] { gold, silver }, FilterManager.instance.data);
         Do("tap " + gold.Id, "wait 0.5");
         Assert.Equal("731", Label("sell_window/price"));
         Do("tap Fewer", "tap More", "tap More", "tap More");
@@ -236,12 +250,13 @@ public class JobTests : GameTest
         StartGame();
         Register();
         SaveLoadCards.instance.cardToSave = Catalogue.Take(5).ToList();
-        Collection[3].Dups = 1;
-        Do("tap My Cards", "tap Trade", "wait 1");
+        Collection[3].Dups = 2;
+        Do("tap My Cards", "tap My_Cards", "wait 1", "tap Back", "tap Trade", "wait 1");
         Assert.Equal(new[] { Collection[3].Id }, ShownIn("player_grid"));
         Assert.Null(Find("header/Filter"));
         Assert.Null(Find("header/search"));
         Assert.True(FilterManager.instance.In_Trading_Section);
+        Assert.Equal("2", Label(Collection[3].Id + "/badge/badge_back/dups"));
     }
 
     [Fact]
@@ -250,8 +265,10 @@ public class JobTests : GameTest
         StartGame();
         Register();
         SaveLoadCards.instance.cardToSave = Catalogue.Where(c => c.Club == "Harbor City" || c.Card_Type == "Silver").ToList();
+        Player.Completed_Trades = 3;
         Do("tap My Club", "wait 7");
         Assert.Equal("LVL \n1", Label("lvl_label"));
+        Assert.Equal((0.05f, "3"), (Find("lvl_fill").GetComponent<UISprite>().fillAmount, Label("streak")));
         Assert.Equal(("ICON \n17 %", "GOLD \n13 %", "SILVER \n100 %"), (Label("special_label"), Label("gold_label"), Label("silver_label")));
         Assert.Equal(("19%", "1", "1"), (Label("overall_label"), Label("club_label"), Label("cards_label")));
         Assert.Equal("Tigers", Label("my_club/profile_name"));
@@ -354,6 +371,12 @@ public class JobTests : GameTest
             StartGame();
             Do("wait 4");
             Assert.All(Catalogue, c => Assert.Equal(Proxy.Picture, File.ReadAllBytes(folder + c.Club_Id + ".png")));
+            Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
+            Proxy.Fail = true;
+            StartGame();
+            Do("wait 4");
+            Assert.Empty(Directory.GetFiles(folder));
         }
         finally { Directory.Delete(hadUsers ? folder : "/Users", true); }
     }

@@ -96,7 +96,7 @@ public class RulesTests : GameTest
 
     [Theory]
     [InlineData(88, 91)]
-    [InlineData(70, 82)]
+    [InlineData(83, 86)]
     public void A_regular_pack_draws_nine_cards_and_from_88_walks_out_with_the_ninth(int min, int max)
     {
         StartGame();
@@ -105,8 +105,8 @@ public class RulesTests : GameTest
         Assert.Equal(9, pack.Data.Count);
         Assert.Equal(min >= 88, pack.Walk_out);
         if (pack.Walk_out) Assert.True(pack.Data[8].Rating >= 88);
-        Assert.All(pack.Data.Take(pack.Walk_out ? 8 : 9), c => Assert.True(c.Card_Type == "Silver" || c.Card_Type == "Gold Unrare" && !pack.Walk_out
-            || c.Card_Type == "Gold" && c.Rating >= (pack.Walk_out ? 78 : min) && c.Rating <= (pack.Walk_out ? 85 : max), c.Card_Type + " " + c.Rating));
+        Assert.All(pack.Data.Take(pack.Walk_out ? 8 : 9), c => Assert.True(pack.Walk_out ? c.Card_Type == "Silver" || c.Card_Type == "Gold" && c.Rating >= 78 && c.Rating <= 85
+            : new[] { "Gold", "Gold Unrare", "Silver" }.Contains(c.Card_Type) && c.Rating >= min && c.Rating <= max, c.Card_Type + " " + c.Rating));
     }
 
     [Fact]
