@@ -151,6 +151,8 @@ public class FilterManager : MonoBehaviour
 
 		data = SaveLoadCards.instance.cardToSave;
 
+		search_data_incards = data;
+
 		page_index = 0;
 		page_count = 1;
 
@@ -162,7 +164,6 @@ public class FilterManager : MonoBehaviour
 		data = data.Where (x => x.Dups >= 1).ToList ();
 
 		data = data.OrderByDescending (x => x.Rating).ToList ();
-		search_data_incards = data;
 
 		StartCoroutine (Set_Page (0, data));
 
@@ -201,6 +202,8 @@ public class FilterManager : MonoBehaviour
 
 		data = SaveLoadCards.instance.cardToSave;
 
+		search_data_incards = data;
+
 		page_index = 0;
 		page_count = 1;
 
@@ -211,7 +214,6 @@ public class FilterManager : MonoBehaviour
 		data = data.Where (x => x.Dups >= 1).ToList ();
 
 		data = data.OrderByDescending (x => x.Rating).ToList ();
-		search_data_incards = data;
 
 		StartCoroutine (Set_Page (0, data));
 
@@ -656,6 +658,7 @@ public class FilterManager : MonoBehaviour
 			data = data.GroupBy (x => x.Id).Select (z => z.First()).ToList();
 			data = data.OrderByDescending (x => x.Rating).ToList ();
 		}
+		// Every section's Load_ method runs Reset, so a search starts from this narrowed list.
 		search_data_incards = data;
 
 		total_page_count = (data.Count + 12 - 1) / 12;
