@@ -91,7 +91,7 @@ namespace UnityEngine
         internal void Load(byte[] bytes)
         {
             png = bytes;
-            if (bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
+            if (IsPng(bytes))
             {
                 width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
                 height = bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23];
@@ -101,12 +101,14 @@ namespace UnityEngine
         /// <summary>Takes PNG or JPG bytes and gives true; anything else leaves the texture as it was.</summary>
         public bool LoadImage(byte[] data)
         {
-            bool image = data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' || data.Length >= 3 && data[0] == 0xFF && data[1] == 0xD8;
+            bool image = IsPng(data) || data.Length >= 3 && data[0] == 0xFF && data[1] == 0xD8;
             if (image) Load(data);
             return image;
         }
 
         public byte[] EncodeToPNG() { return png; }
+
+        static bool IsPng(byte[] bytes) { return bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G'; }
     }
 
     /// <summary>A plain renderer stand-in: its materials and their draw order.</summary>
