@@ -59,16 +59,16 @@ public class SellPlayers : MonoBehaviour
             // The count can go from 1 up to Dups.
             maxSellCount = data.Dups;
 
-            // The child 3 button is wired to Add and child 4 to Subtract despite the variable
-            // names; the data travels through the delegate parameter.
-            EventDelegate minus = new EventDelegate(this, "Add");
-            minus.parameters[0].value = data;
-            EventDelegate.Set(sellWindow.transform.GetChild(3).GetComponent<UIEventTrigger>().onClick, minus); 
-
-            EventDelegate plus = new EventDelegate(this, "Subtract");
+            // The child 3 button is wired to Add and child 4 to Subtract; the data travels through
+            // the delegate parameter.
+            EventDelegate plus = new EventDelegate(this, "Add");
             plus.parameters[0].value = data;
+            EventDelegate.Set(sellWindow.transform.GetChild(3).GetComponent<UIEventTrigger>().onClick, plus); 
 
-            EventDelegate.Set(sellWindow.transform.GetChild(4).GetComponent<UIEventTrigger>().onClick, plus); 
+            EventDelegate minus = new EventDelegate(this, "Subtract");
+            minus.parameters[0].value = data;
+
+            EventDelegate.Set(sellWindow.transform.GetChild(4).GetComponent<UIEventTrigger>().onClick, minus); 
 
             currentViewData = data;
         }
