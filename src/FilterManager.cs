@@ -300,9 +300,9 @@ public class FilterManager : MonoBehaviour
 					SaveLoadCards.instance.dataObjects [i].transform.GetChild (6).transform.GetChild (0).transform.GetChild (0).GetComponent<UILabel> ().text = String.Empty + page_data [i].Dups;
 					// Each slot's click is bound to this card, so opening the sell window receives
 					// the RoundData directly.
-					EventDelegate two = new EventDelegate (SellPlayers.instance, "SetSellWindow");
-					two.parameters [0].value = page_data[i];
-					EventDelegate.Set (SaveLoadCards.instance.dataObjects [i].GetComponent<UIEventTrigger> ().onClick, two);
+					EventDelegate del = new EventDelegate (SellPlayers.instance, "SetSellWindow");
+					del.parameters [0].value = page_data[i];
+					EventDelegate.Set (SaveLoadCards.instance.dataObjects [i].GetComponent<UIEventTrigger> ().onClick, del);
 					// The badge with the duplicate count appears only when there is more than one
 					// duplicate.
 					if (page_data [i].Dups > 1)
@@ -399,16 +399,16 @@ public class FilterManager : MonoBehaviour
 		// SetFilterType.
 		if (title.Equals ("RESET")) 
 		{
-			EventDelegate one = new EventDelegate (this, "Reset");
-			EventDelegate.Set (filter.GetComponent<UIEventTrigger> ().onClick, one);
+			EventDelegate del = new EventDelegate (this, "Reset");
+			EventDelegate.Set (filter.GetComponent<UIEventTrigger> ().onClick, del);
 		}
 		else
 		{
-			EventDelegate two = new EventDelegate (this, "SetFilterType");
-			two.parameters [0].value = title;
-			two.parameters [1].value = index;
-			two.parameters [2].value = property;
-			EventDelegate.Set (filter.GetComponent<UIEventTrigger> ().onClick, two);
+			EventDelegate del = new EventDelegate (this, "SetFilterType");
+			del.parameters [0].value = title;
+			del.parameters [1].value = index;
+			del.parameters [2].value = property;
+			EventDelegate.Set (filter.GetComponent<UIEventTrigger> ().onClick, del);
 		}
 
 		NGUITools.SetActive (filter, true);
@@ -490,10 +490,10 @@ public class FilterManager : MonoBehaviour
 				in_filter_grid.Reposition ();
 				TweenScale.Begin (in_filter_base_list [i], 0.1f, Vector3.one);
 
-				EventDelegate two = new EventDelegate (this, "GetFilteredItems");
-				two.parameters [0].value = property;
-				two.parameters [1].value = seperatedData [i][0].Card_Type;
-				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, two);
+				EventDelegate del = new EventDelegate (this, "GetFilteredItems");
+				del.parameters [0].value = property;
+				del.parameters [1].value = seperatedData [i][0].Card_Type;
+				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, del);
 			}
 
 			if (property.Equals ("Club_Position")) 
@@ -509,10 +509,10 @@ public class FilterManager : MonoBehaviour
 				in_filter_grid.Reposition ();
 				TweenScale.Begin (in_filter_base_list [i], 0.1f, Vector3.one);
 
-				EventDelegate two = new EventDelegate (this, "GetFilteredItems");
-				two.parameters [0].value = property;
-				two.parameters [1].value = seperatedData [i][0].Club_Position;
-				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, two);
+				EventDelegate del = new EventDelegate (this, "GetFilteredItems");
+				del.parameters [0].value = property;
+				del.parameters [1].value = seperatedData [i][0].Club_Position;
+				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, del);
 			}
 
 			if (property.Equals ("Nationality")) 
@@ -533,10 +533,10 @@ public class FilterManager : MonoBehaviour
 					TweenScale.Begin (in_filter_base_list [i], 0.1f, Vector3.one);
 				}
 
-				EventDelegate two = new EventDelegate (this, "GetFilteredItems");
-				two.parameters [0].value = property;
-				two.parameters [1].value = seperatedData [i][0].Nationality;
-				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, two);
+				EventDelegate del = new EventDelegate (this, "GetFilteredItems");
+				del.parameters [0].value = property;
+				del.parameters [1].value = seperatedData [i][0].Nationality;
+				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, del);
 			}
 
 			if (property.Equals ("League")) 
@@ -552,10 +552,10 @@ public class FilterManager : MonoBehaviour
 				in_filter_grid.Reposition ();
 				TweenScale.Begin (in_filter_base_list [i], 0.1f, Vector3.one);
 
-				EventDelegate two = new EventDelegate (this, "GetFilteredItems");
-				two.parameters [0].value = property;
-				two.parameters [1].value = seperatedData [i][0].League;
-				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, two);
+				EventDelegate del = new EventDelegate (this, "GetFilteredItems");
+				del.parameters [0].value = property;
+				del.parameters [1].value = seperatedData [i][0].League;
+				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, del);
 			}
 
 			if (property.Equals ("Club")) 
@@ -571,10 +571,10 @@ public class FilterManager : MonoBehaviour
 				in_filter_grid.Reposition ();
 				TweenScale.Begin (in_filter_base_list [i], 0.1f, Vector3.one);
 
-				EventDelegate two = new EventDelegate (this, "GetFilteredItems");
-				two.parameters [0].value = property;
-				two.parameters [1].value = seperatedData [i][0].Club;
-				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, two);
+				EventDelegate del = new EventDelegate (this, "GetFilteredItems");
+				del.parameters [0].value = property;
+				del.parameters [1].value = seperatedData [i][0].Club;
+				EventDelegate.Set (in_filter_base_list [i].GetComponent<UIEventTrigger> ().onClick, del);
 			}
 
 			yield return new WaitForSeconds (0.05f);

@@ -248,13 +248,13 @@ public class Levels
 
     public static List<T> GenericDeSerialize<T>()
     {
-        XmlSerializer serializer1 = new XmlSerializer(typeof(List<T>));
+        XmlSerializer serializer = new XmlSerializer(typeof(List<T>));
 
         string path = Application.persistentDataPath + "/data_levels.txt";
 
         using (TextReader reader = new StreamReader(path))
         {
-            return (List<T>)serializer1.Deserialize(reader);
+            return (List<T>)serializer.Deserialize(reader);
         }
     }
 }

@@ -107,10 +107,10 @@ public class MyClubManager : MonoBehaviour
     StartCoroutine(SetScoreAnimation(100, string.Empty, empty, lvl_sprite, 1f, 1f, 0f));
     StartCoroutine(SetScoreAnimation(100, string.Empty, empty, xp_sprite, 1f, 1f, 0f));
     // The XP label appears after 1 s, level with the meters started alongside it.
-    var t1 = TweenScale.Begin(xp_label.gameObject, 0.3f, Vector3.one);
-    t1.delay = 1.0f;
-    var t2 = TweenAlpha.Begin(xp_label.gameObject, 0.3f, 1f, 0f);
-    t2.delay = 1.0f;
+    var xp_label_scale = TweenScale.Begin(xp_label.gameObject, 0.3f, Vector3.one);
+    xp_label_scale.delay = 1.0f;
+    var xp_label_alpha = TweenAlpha.Begin(xp_label.gameObject, 0.3f, 1f, 0f);
+    xp_label_alpha.delay = 1.0f;
 
     StartCoroutine(SetScoreAnimation(PlayerManager.instance.p.Completed_Trades, string.Empty, empty, empty_sprite, 2f, 1f, 0f));
     StartCoroutine(SetScoreAnimation(PlayerManager.instance.p.Completed_Trades, string.Empty, Streak_Label, empty_sprite, 2f, 1f, 0f));

@@ -281,11 +281,11 @@ public class PackManager : MonoBehaviour
                 // 8 non gold
                 RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= 78 && c.Rating <= 85 && c.Card_Type == "Gold" || c.Card_Type == "Silver").ToArray();
                 IEnumerable<RoundData> chosenItems = PickSomeInRandomOrder(items.ToList(), 8);
-                List<RoundData> randomList_two = chosenItems.ToList();
+                List<RoundData> randomList = chosenItems.ToList();
 
-                for (int i = 0; i < randomList_two.Count; i++)
+                for (int i = 0; i < randomList.Count; i++)
                 {
-                    p.Data.Add(randomList_two[i]);
+                    p.Data.Add(randomList[i]);
                 }
                 // 9th or walk out
                 RoundData[] gold_player = Array.FindAll(PlayerGenerator.instance.allRoundData, x => x.Rating >= 88).ToArray();
@@ -311,20 +311,20 @@ public class PackManager : MonoBehaviour
         {
             RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating && c.Rating <= max_rating && c.Card_Type == typeOne).ToArray();
             IEnumerable<RoundData> chosenItems = PickSomeInRandomOrder(items.ToList(), amountOne);
-            List<RoundData> randomList_two = chosenItems.ToList();
+            List<RoundData> randomList = chosenItems.ToList();
 
-            for (int i = 0; i < randomList_two.Count; i++)
+            for (int i = 0; i < randomList.Count; i++)
             {
-                p.Data.Add(randomList_two[i]);
+                p.Data.Add(randomList[i]);
             }
 
             RoundData[] itemsTwo = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating_two && c.Rating <= max_rating_two && c.Card_Type == typeTwo).ToArray();
             chosenItems = PickSomeInRandomOrder(itemsTwo.ToList(), amountTwo);
-            randomList_two = chosenItems.ToList();
+            randomList = chosenItems.ToList();
 
-            for (int i = 0; i < randomList_two.Count; i++)
+            for (int i = 0; i < randomList.Count; i++)
             {
-                p.Data.Add(randomList_two[i]);
+                p.Data.Add(randomList[i]);
             }
             // && binds tighter than ||, so the "max_rating > 87" test applies only to "Gold".
             // Every special type listed here is a full walk-out whatever its rating.
@@ -787,16 +787,16 @@ public class PackManager : MonoBehaviour
     /// Gives each item a random double key and takes the lowest maxCount keys. If the source holds
     /// fewer items than maxCount, fewer items are returned.
     /// </summary>
-    static IEnumerable<SomeType> PickSomeInRandomOrder<SomeType>(IEnumerable<SomeType> someTypes, int maxCount)
+    static IEnumerable<T> PickSomeInRandomOrder<T>(IEnumerable<T> items, int maxCount)
     {
         // The seed is the current millisecond (0 to 999), so calls within the same millisecond
         // produce the same order.
         System.Random rand = new System.Random(DateTime.Now.Millisecond);
-        var orderedRandom = new Dictionary<double, SomeType>(); // dict of arbitrary order
+        var orderedRandom = new Dictionary<double, T>(); // dict of arbitrary order
 
-        foreach (var variable in someTypes) // may be 1 or 1 000 000 or 1 000 000 000 or...
+        foreach (var item in items) // may be 1 or 1 000 000 or 1 000 000 000 or...
         {
-            orderedRandom[rand.NextDouble()] = variable;
+            orderedRandom[rand.NextDouble()] = item;
         }
 
         // The query is deferred and runs only when the caller enumerates it, which every caller

@@ -87,15 +87,15 @@ public class PromoCodeManager : MonoBehaviour
 
     List<T> GenericDeSerialize<T>()
     {
-        XmlSerializer serializer1 = new XmlSerializer(typeof(List<T>));
+        XmlSerializer serializer = new XmlSerializer(typeof(List<T>));
 
         string path = Application.persistentDataPath + "/data_code.txt";
 
         TextReader reader = new StreamReader(path);
-        List<T> cards = (List<T>)serializer1.Deserialize(reader);
+        List<T> codes = (List<T>)serializer.Deserialize(reader);
         reader.Close();
 
-        return cards;
+        return codes;
     }    
     #endregion
 

@@ -64,13 +64,13 @@ public class SaveLoadCards : MonoBehaviour
 
     List<T> GenericDeSerialize<T>()
     {
-        XmlSerializer serializer1 = new XmlSerializer(typeof(List<T>));
+        XmlSerializer serializer = new XmlSerializer(typeof(List<T>));
 
         string path = Application.persistentDataPath + "/data_cards_saved_pack_opener.txt";
 
         using (TextReader reader = new StreamReader(path))
         {
-            return (List<T>)serializer1.Deserialize(reader);
+            return (List<T>)serializer.Deserialize(reader);
         }
     }
     #endregion

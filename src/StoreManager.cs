@@ -58,55 +58,55 @@ public class StoreManager : MonoBehaviour {
     /// </summary>
     public void CreatePack(Transform parent, string methodName, string title, string description, string pac_id, int price, int owned_id = 0)
     {
-        GameObject temp = NGUITools.AddChild(parent.gameObject, pack_prefab);
-        temp.name = title;
+        GameObject pack = NGUITools.AddChild(parent.gameObject, pack_prefab);
+        pack.name = title;
 
-        temp.transform.GetChild(0).GetComponent<UISprite>().spriteName = pac_id;
-        temp.transform.GetChild(0).transform.GetChild(0).GetComponent<UISprite>().spriteName = pac_id;
-        temp.transform.GetChild(1).GetComponent<UILabel>().text = description;
-        temp.transform.GetChild(1).transform.GetChild(0).GetComponent<UILabel>().text = title;
+        pack.transform.GetChild(0).GetComponent<UISprite>().spriteName = pac_id;
+        pack.transform.GetChild(0).transform.GetChild(0).GetComponent<UISprite>().spriteName = pac_id;
+        pack.transform.GetChild(1).GetComponent<UILabel>().text = description;
+        pack.transform.GetChild(1).transform.GetChild(0).GetComponent<UILabel>().text = title;
 
         // Packs placed in the my-packs grid get an open button bound to owned_id instead of a
         // price button; price is ignored there.
         if(parent.Equals(pack_grid_my_packs.transform))
         {
-            temp.transform.GetChild(2).gameObject.SetActive(false);
-            temp.transform.GetChild(3).gameObject.SetActive(true);
-            temp.transform.GetChild(4).gameObject.SetActive(true);
+            pack.transform.GetChild(2).gameObject.SetActive(false);
+            pack.transform.GetChild(3).gameObject.SetActive(true);
+            pack.transform.GetChild(4).gameObject.SetActive(true);
 
             EventDelegate ev = new EventDelegate(PackManager.instance, "Set_Shop_Pack_Owned");
             ev.parameters[0].value = methodName;
             ev.parameters[1].value = owned_id;
 
-            EventDelegate.Set(temp.transform.GetChild(4).GetComponent<UIEventTrigger>().onClick, ev);
+            EventDelegate.Set(pack.transform.GetChild(4).GetComponent<UIEventTrigger>().onClick, ev);
 
         }
         else
         {
             // "N0" adds group separators, so 50000 shows as 50,000 in the current culture.
-            temp.transform.GetChild(2).transform.GetChild(0).GetComponent<UILabel>().text = price.ToString("N0");
+            pack.transform.GetChild(2).transform.GetChild(0).GetComponent<UILabel>().text = price.ToString("N0");
 
-            temp.transform.GetChild(2).gameObject.SetActive(true);
-            temp.transform.GetChild(3).gameObject.SetActive(false);
-            temp.transform.GetChild(4).gameObject.SetActive(false);
+            pack.transform.GetChild(2).gameObject.SetActive(true);
+            pack.transform.GetChild(3).gameObject.SetActive(false);
+            pack.transform.GetChild(4).gameObject.SetActive(false);
 
             EventDelegate ev = new EventDelegate(PackManager.instance, "Set_Shop_Pack");
             // The parameter order must match Set_Shop_Pack: price first, then the method name.
             ev.parameters[0].value = price;
             ev.parameters[1].value = methodName;
 
-            EventDelegate.Set(temp.transform.GetChild(2).GetComponent<UIEventTrigger>().onClick, ev);
+            EventDelegate.Set(pack.transform.GetChild(2).GetComponent<UIEventTrigger>().onClick, ev);
  
         }
 
         // Cards start turned 90 degrees edge-on so FlipAnimationNext can rotate them into view.
-        temp.transform.localRotation = Quaternion.Euler(new Vector3(0, 90, 0));
+        pack.transform.localRotation = Quaternion.Euler(new Vector3(0, 90, 0));
 
         // Reposition after each add so the grid lays out the new child with the rest.
         parent.GetComponent<UIGrid>().Reposition();
         
 
-        NGUITools.SetActive(temp, true);
+        NGUITools.SetActive(pack, true);
     }
 
     /// <summary>
@@ -183,8 +183,8 @@ public class StoreManager : MonoBehaviour {
                 pack_grid_my_packs.transform.GetChild(i).gameObject.SetActive(false);
             }
 
-            UITweener temp = TweenScale.Begin(levelupToEarn.gameObject, 0.2f, Vector3.one);
-            temp.delay = 1f;
+            UITweener tween = TweenScale.Begin(levelupToEarn.gameObject, 0.2f, Vector3.one);
+            tween.delay = 1f;
         }
 
         activePage = pack_grid_my_packs.gameObject;
