@@ -98,7 +98,7 @@ public class FilterManager : MonoBehaviour
 		// Counts cards with at least one duplicate, not the total number of extra copies.
 		int dup_num = SaveLoadCards.instance.cardToSave.Where (x => x.Dups >= 1).ToList ().Count;
 		// Owned cards as a share of all cards, rounded. For example, 30 of 120 gives 25.
-		percentageLabel.text = Mathf.Round ((float)SaveLoadCards.instance.cardToSave.Count / (float)PlayerGenerator.instance.allRoundData.Length * 100) + "% of all cards.";
+		percentageLabel.text = Mathf.Round ((float)SaveLoadCards.instance.cardToSave.Count / PlayerGenerator.instance.allRoundData.Length * 100) + "% of all cards.";
 		duplicatesLabel.text = dup_num + " duplicates.";
 	}
 
@@ -181,7 +181,7 @@ public class FilterManager : MonoBehaviour
 		}
 
 		// N0 gives a whole number with group separators.
-		SellPlayers.instance.totalMoneyLabel.text = String.Empty + totalMoney.ToString("N0");
+		SellPlayers.instance.totalMoneyLabel.text = totalMoney.ToString("N0");
 		SellPlayers.instance.totalMoney = totalMoney;
 
 		cards.transform.GetChild (0).transform.GetChild (0).gameObject.SetActive (false);
@@ -442,7 +442,7 @@ public class FilterManager : MonoBehaviour
 					{
 						// Staggered shrink. Button i starts after 0.2 + i / 10 seconds, so button
 						// 3 starts at 0.5.
-						Tweener (filter_base_list [i], 0.2f, 0.2f + (((float)i) / 10f), Vector3.zero);
+						Tweener (filter_base_list [i], 0.2f, 0.2f + i / 10f, Vector3.zero);
 					}
 				}
 
@@ -462,7 +462,7 @@ public class FilterManager : MonoBehaviour
 			{
 				if (i != index)
 				{
-					Tweener (filter_base_list [i], 0.2f, 0.2f + (((float)i) / 10f), Vector3.zero);
+					Tweener (filter_base_list [i], 0.2f, 0.2f + i / 10f, Vector3.zero);
 				}
 			}
 
@@ -699,7 +699,7 @@ public class FilterManager : MonoBehaviour
 
 		for (int i = 1; i < filter_base_list.Count; i++) 
 		{
-			Tweener (filter_base_list [i], 0.2f, 0f + ((float)i/10f), Vector3.one);
+			Tweener (filter_base_list [i], 0.2f, 0f + i/10f, Vector3.one);
 		}
 
 		for (int i = 0; i < in_filter_base_list.Count; i++)

@@ -23,7 +23,7 @@ public class MyClubManager : MonoBehaviour
   public void Get_Slider_Information()
   {
     // The club id doubles as the sprite name in the atlas.
-    Profile_Pic_Slider.GetComponent<UISprite>().spriteName = PlayerManager.instance.p.Club_Id;
+    Profile_Pic_Slider.spriteName = PlayerManager.instance.p.Club_Id;
     Profile_Name_Label.text = PlayerManager.instance.p.Player_Name;
   }
 
@@ -42,9 +42,9 @@ public class MyClubManager : MonoBehaviour
     Profile_Pic_My_Club.transform.localScale = Vector3.one * 2f;
     Profile_Name_Label_My_Club.transform.localScale = Vector3.one * 2f;
     Date_Registered_Label.transform.localScale = Vector3.one * 2f;
-    Profile_Pic_My_Club.GetComponent<UISprite>().alpha = 0f;
-    Profile_Name_Label_My_Club.GetComponent<UILabel>().alpha = 0f;
-    Date_Registered_Label.GetComponent<UILabel>().alpha = 0f;
+    Profile_Pic_My_Club.alpha = 0f;
+    Profile_Name_Label_My_Club.alpha = 0f;
+    Date_Registered_Label.alpha = 0f;
     lvl_fill.fillAmount = 0f; xp_fill.fillAmount = 0f;
     lvl_sprite.fillAmount = 0f; xp_sprite.fillAmount = 0f;
     lvl_label.text = string.Empty;
@@ -88,7 +88,7 @@ public class MyClubManager : MonoBehaviour
     // The waits below count from here, so level meters start at 1.5 s, trades at 2.5 s, collection
     // at 3.5 s and overall at 4.5 s.
     yield return new WaitForSeconds(0.5f);
-    Profile_Pic_My_Club.GetComponent<UISprite>().spriteName = PlayerManager.instance.p.Club_Id;
+    Profile_Pic_My_Club.spriteName = PlayerManager.instance.p.Club_Id;
     Profile_Name_Label_My_Club.text = PlayerManager.instance.p.Player_Name;
     Date_Registered_Label.text = PlayerManager.instance.p.Date_Registered;
     TweenScale.Begin(Profile_Pic_My_Club.gameObject, 0.5f, Vector3.one);
@@ -137,10 +137,9 @@ public class MyClubManager : MonoBehaviour
     StartCoroutine(SetScoreAnimation(100, string.Empty, empty, Gold_Sprite, 3f, 1f, 0f));
     StartCoroutine(SetScoreAnimation(100, string.Empty, empty, Silver_Sprite, 3f, 1f, 0f));
 
-    List<RoundData> _temp = SaveLoadCards.instance.cardToSave;
-    _temp = _temp.GroupBy(x => x.Id).Select(r => r.First()).ToList();
+    List<RoundData> _temp = SaveLoadCards.instance.cardToSave.GroupBy(x => x.Id).Select(r => r.First()).ToList();
     // Distinct owned cards over the whole catalogue; 30 of 120 gives 0.25, shown as 25%.
-    float _overallValue = (float)_temp.Count / (float)PlayerGenerator.instance.allRoundData.Length;
+    float _overallValue = (float)_temp.Count / PlayerGenerator.instance.allRoundData.Length;
 
     StartCoroutine(SetScoreAnimation(100, string.Empty, empty, overall_sprite, 4f, 1f, 0f));
     StartCoroutine(SetScoreAnimation(Mathf.Round(_overallValue * 100f), string.Empty, overall_label, empty_sprite, 4f, 1f, 0f, "%"));
@@ -159,15 +158,13 @@ public class MyClubManager : MonoBehaviour
       if (item.Card_Type.Equals(card_type))
         count++;
     }
-    return (float)count;
+    return count;
   }
 
   int CompletedClubs(List<RoundData> data, int Cards_Completed)
   {
-    List<List<RoundData>> _n_data = new List<List<RoundData>>();
-    _n_data = this.Seperat(data);
-    List<List<RoundData>> _m_data = new List<List<RoundData>>();
-    _m_data = this.Seperat(PlayerGenerator.instance.allRoundData.ToList());
+    List<List<RoundData>> _n_data = this.Seperat(data);
+    List<List<RoundData>> _m_data = this.Seperat(PlayerGenerator.instance.allRoundData.ToList());
     Cards_Completed = 0;
     for (var m = 0; m < _n_data.Count; m++)
     {
@@ -186,10 +183,8 @@ public class MyClubManager : MonoBehaviour
 
   int CompletedCards(List<RoundData> data, int Cards_Completed)
   {
-    List<List<RoundData>> _n_data = new List<List<RoundData>>();
-    _n_data = this.SeperatCards(data);
-    List<List<RoundData>> _m_data = new List<List<RoundData>>();
-    _m_data = this.SeperatCards(PlayerGenerator.instance.allRoundData.ToList());
+    List<List<RoundData>> _n_data = this.SeperatCards(data);
+    List<List<RoundData>> _m_data = this.SeperatCards(PlayerGenerator.instance.allRoundData.ToList());
     Cards_Completed = 0;
     for (var m = 0; m < _n_data.Count; m++)
     {

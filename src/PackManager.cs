@@ -279,7 +279,7 @@ public class PackManager : MonoBehaviour
             if(min_rating >= 88) // new way to select player from +88 because there are -88 players that could possibly get choosen.
             {
                 // 8 non gold
-                RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= 78 && c.Rating <= 85 && c.Card_Type == "Gold" || c.Card_Type == "Silver").ToArray();
+                RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= 78 && c.Rating <= 85 && c.Card_Type == "Gold" || c.Card_Type == "Silver");
                 IEnumerable<RoundData> chosenItems = PickSomeInRandomOrder(items.ToList(), 8);
                 List<RoundData> randomList = chosenItems.ToList();
 
@@ -288,7 +288,7 @@ public class PackManager : MonoBehaviour
                     p.Data.Add(randomList[i]);
                 }
                 // 9th or walk out
-                RoundData[] gold_player = Array.FindAll(PlayerGenerator.instance.allRoundData, x => x.Rating >= 88).ToArray();
+                RoundData[] gold_player = Array.FindAll(PlayerGenerator.instance.allRoundData, x => x.Rating >= 88);
                 // The int Range excludes its upper bound, so any index of gold_player can be
                 // drawn. An empty array would make this index fail.
                 RoundData item = gold_player[UnityEngine.Random.Range(0, gold_player.Length)];
@@ -300,16 +300,15 @@ public class PackManager : MonoBehaviour
             {
                 
                 RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating && c.Rating <= max_rating && (c.Card_Type == "Gold" ||
-            c.Card_Type == "Gold Unrare" || c.Card_Type == "Silver")).ToArray();
+            c.Card_Type == "Gold Unrare" || c.Card_Type == "Silver"));
                 IEnumerable<RoundData> chosenItems = PickSomeInRandomOrder(items.ToList(), 9);
-                chosenItems = chosenItems.ToList();
                 p.Data = chosenItems.ToList();
             }
 
         }
         else
         {
-            RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating && c.Rating <= max_rating && c.Card_Type == typeOne).ToArray();
+            RoundData[] items = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating && c.Rating <= max_rating && c.Card_Type == typeOne);
             IEnumerable<RoundData> chosenItems = PickSomeInRandomOrder(items.ToList(), amountOne);
             List<RoundData> randomList = chosenItems.ToList();
 
@@ -318,7 +317,7 @@ public class PackManager : MonoBehaviour
                 p.Data.Add(randomList[i]);
             }
 
-            RoundData[] itemsTwo = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating_two && c.Rating <= max_rating_two && c.Card_Type == typeTwo).ToArray();
+            RoundData[] itemsTwo = Array.FindAll(PlayerGenerator.instance.allRoundData, c => c.Rating >= min_rating_two && c.Rating <= max_rating_two && c.Card_Type == typeTwo);
             chosenItems = PickSomeInRandomOrder(itemsTwo.ToList(), amountTwo);
             randomList = chosenItems.ToList();
 
@@ -346,8 +345,6 @@ public class PackManager : MonoBehaviour
         TweenRotation.Begin(Pack_sprite, 0.5f, Quaternion.Euler(new Vector3(0, 90, 0)));
         TweenAlpha.Begin(Pack_sprite, 0.5f, 0f, 0);
 
-        // This instance is replaced by the pick below and only stands as an initial value.
-        RoundData foundItem = new RoundData();
         _cardTypes = new List<string>
         {
             "Icon",
@@ -367,7 +364,7 @@ public class PackManager : MonoBehaviour
         // rating order only breaks ties within a rank. A type's rank is its index in _cardTypes.
         // For example, an 86 "Icon" beats a 90 "Gold". Types not in the list get int.MaxValue and
         // can only win when no listed type is present. First() throws if the pack came out empty.
-        foundItem = p.Data.OrderByDescending(item => item.Rating).OrderBy
+        RoundData foundItem = p.Data.OrderByDescending(item => item.Rating).OrderBy
     (
         d =>
         {

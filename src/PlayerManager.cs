@@ -108,8 +108,7 @@ public class PlayerManager : MonoBehaviour {
 
         // Each inner list groups rows sharing one league; element 0 supplies the league's name and
         // sprite.
-        List<List<RoundData>> seperatedData = new List<List<RoundData>>();
-        seperatedData = FilterManager.instance.Separat(PlayerGenerator.instance.allRoundData.ToList(), "League");
+        List<List<RoundData>> seperatedData = FilterManager.instance.Separat(PlayerGenerator.instance.allRoundData.ToList(), "League");
 
 
 
@@ -162,8 +161,7 @@ public class PlayerManager : MonoBehaviour {
 
         Choose_label.text = "CHOOSE CLUB";
 
-        List<List<RoundData>> seperatedData = new List<List<RoundData>>();
-        seperatedData = FilterManager.instance.SeparatClub(PlayerGenerator.instance.allRoundData.ToList(), property, league);
+        List<List<RoundData>> seperatedData = FilterManager.instance.SeparatClub(PlayerGenerator.instance.allRoundData.ToList(), property, league);
 
 
 
@@ -221,8 +219,8 @@ public class PlayerManager : MonoBehaviour {
     public void SetClub(string club_id)
     {
         Club.color = Color.white;
-        Club.GetComponent<UISprite>().atlas = clubAtlas;
-        Club.GetComponent<UISprite>().spriteName = club_id;
+        Club.atlas = clubAtlas;
+        Club.spriteName = club_id;
         CloseLeague();
         p.Club_Id = club_id;
 

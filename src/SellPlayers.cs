@@ -54,7 +54,7 @@ public class SellPlayers : MonoBehaviour
             // then use as the step.
             currentSellAmount = PriceCalculator(data);
 
-            sellWindow.transform.GetChild(2).GetComponent<UILabel>().text = "" + currentSellAmount.ToString("N0");
+            sellWindow.transform.GetChild(2).GetComponent<UILabel>().text = currentSellAmount.ToString("N0");
 
             // The count can go from 1 up to Dups.
             maxSellCount = data.Dups;
@@ -82,7 +82,7 @@ public class SellPlayers : MonoBehaviour
         {
             currentSellCount++;
             currentSellAmount += data.Price;        
-            sellWindow.transform.GetChild(2).GetComponent<UILabel>().text = "" + currentSellAmount.ToString("N0");
+            sellWindow.transform.GetChild(2).GetComponent<UILabel>().text = currentSellAmount.ToString("N0");
         }        
     }
 
@@ -92,7 +92,7 @@ public class SellPlayers : MonoBehaviour
         {
             currentSellCount--;
             currentSellAmount -= data.Price;           
-            sellWindow.transform.GetChild(2).GetComponent<UILabel>().text = "" + currentSellAmount.ToString("N0");
+            sellWindow.transform.GetChild(2).GetComponent<UILabel>().text = currentSellAmount.ToString("N0");
         }
     }
 
@@ -157,10 +157,8 @@ public class SellPlayers : MonoBehaviour
     /// </summary>
     public float PriceCalculator (RoundData data)
     {
-        float price = 0;
-
         //All rating
-        price = data.Rating;
+        float price = data.Rating;
 
         // Unknown card types keep multiplier 1, so the price equals the rating.
         if(data.Card_Type.Equals("Silver"))

@@ -98,7 +98,7 @@ public class UIManager : MonoBehaviour
 
     public void UpdateCoinsHUD()
     {
-        coinsLabel.text = string.Empty + PlayerManager.instance.p.Gold.ToString("N0");
+        coinsLabel.text = PlayerManager.instance.p.Gold.ToString("N0");
     }
 
 	public void UpdatePageCount(List<RoundData> data)
