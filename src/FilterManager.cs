@@ -417,7 +417,7 @@ public class FilterManager : MonoBehaviour
 	private void SetFilterType(string filter, int index, string property)
 	{
 		// Scrolls the tile panel back to the top before new tiles are laid out.
-		panel.clipOffset = new Vector2 (0f, 0f);
+		panel.clipOffset = Vector2.zero;
 		panel.transform.localPosition = Vector3.zero;
 		StartCoroutine (GetFilterObjects (property, index));
 	}

@@ -472,7 +472,7 @@ public class PackManager : MonoBehaviour
 
 
         // tr.from overrides the start angle so the card always turns in from edge-on.
-        TweenRotation tr = TweenRotation.Begin(best_player, 0.5f, Quaternion.Euler(new Vector3(0, 0, 0)));
+        TweenRotation tr = TweenRotation.Begin(best_player, 0.5f, Quaternion.Euler(Vector3.zero));
         tr.from = new Vector3(0, 90, 0);
         best_player.transform.parent = UIManager.instance.open_packs.transform;
         best_player.transform.localScale = Vector3.one;

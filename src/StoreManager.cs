@@ -216,7 +216,7 @@ public class StoreManager : MonoBehaviour {
         for (int j = 0; j < page_next.transform.childCount; j++)
         {
             yield return new WaitForSeconds(0.2f);
-            TweenRotation.Begin(page_next.transform.GetChild(j).gameObject, 0.2f, Quaternion.Euler(new Vector3(0, 0, 0)));
+            TweenRotation.Begin(page_next.transform.GetChild(j).gameObject, 0.2f, Quaternion.Euler(Vector3.zero));
         }
     }
 
